@@ -293,6 +293,7 @@ public class CharacterManager : MonoBehaviour {
 		_heroDir = new Vector2 (0, 0);
 		_checkHeroDir ();
 		_isAollowed = false;
+		StartCoroutine (_moveToCenterCamPos ());
 	}
 
 	/// <summary>
