@@ -22,7 +22,7 @@ static class Play
         Random.InitState(1);
         Engine.errors.Clear();
         Scenes.Start(scene);
-        Engine.Frame();
+        Frames(0.04f);
     }
 
     public static void Frames(float seconds)
@@ -45,12 +45,32 @@ static class Play
         return null;
     }
 
-    public static void Trigger(GameObject receiver, GameObject other, string message = "OnTriggerEnter2D") =>
+    public static void Trigger(GameObject receiver, GameObject other, string message = "OnTriggerEnter2D")
+    {
         receiver.SendMessage(message, other.GetComponent<Collider2D>());
+        Assert.Empty(Engine.errors);
+    }
 
-    public static void Collide(GameObject receiver, GameObject other, string message = "OnCollisionEnter2D") =>
+    public static void Collide(GameObject receiver, GameObject other, string message = "OnCollisionEnter2D")
+    {
         receiver.SendMessage(message, new Collision2D(other.GetComponent<Collider2D>()));
+        Assert.Empty(Engine.errors);
+    }
 
     /// <summary>The hero's foot lands on the ground, as the engine reports it.</summary>
     public static void Land() => Collide(Part("foot"), Get("ground"));
+}
+
+static class Pad
+{
+    public static void Hold(float x, float y)
+    {
+        ETCInput.SetAxis("Horizontal", x);
+        ETCInput.SetAxis("Vertical", y);
+        Play.Frames(0.04f);
+    }
+
+    public static InputManager Buttons => GameManager._instance._inputManager;
+
+    public static tk2dSpriteAnimator Clip(string part) => Play.Part(part).GetComponent<tk2dSpriteAnimator>();
 }

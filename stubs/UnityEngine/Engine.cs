@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Object> doomed = new List<Object>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static bool building;
@@ -28,6 +29,7 @@ namespace UnityEngine
         {
             foreach (GameObject o in objects.Where(o => o.inScene && o.transform.parent == null).ToList()) o.DestroyTree();
             coroutines.Clear();
+            doomed.Clear();
             SceneManagement.SceneManager.active = new SceneManagement.Scene(scene);
             building = true;
             try { if (builders.TryGetValue(scene, out Action build)) build(); }
@@ -68,6 +70,8 @@ namespace UnityEngine
                             o.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
             finally { inFrame = false; }
+            foreach (Object o in doomed.ToList()) Object.DestroyNow(o);
+            doomed.Clear();
             if (pendingScene != null) { string s = pendingScene; pendingScene = null; Load(s); }
         }
 

@@ -30,7 +30,13 @@ namespace UnityEngine
             return (T)(Object)Engine.Clone((GameObject)(Object)original);
         }
 
+        /// <summary>As in Unity, the object goes at the end of the frame.</summary>
         public static void Destroy(Object o)
+        {
+            if (o) Engine.doomed.Add(o);
+        }
+
+        internal static void DestroyNow(Object o)
         {
             if (!o) return;
             if (o is GameObject go) go.DestroyTree();
