@@ -160,7 +160,8 @@ public class LifeTests
         Assert.Equal(new[] { "digit10", "digit2", "digit0", "digit0" }, Digits(current, 4));
         Assert.Equal(new[] { "digit1", "digit2", "digit2", "digit0", "digit0" }, Digits(Play.Get("totalscore").GetComponent<ScoreDisplay>(), 5));
 
-        Play.Scene("Level2");
+        Scenes.Start("Level2");
+        Play.Frames(0.04f);
         Assert.Equal(0, OwnPrefabs._curScore);
         Assert.Equal(12200, OwnPrefabs._totalScore);
     }
