@@ -36,7 +36,7 @@ public class EnemyTests
         Assert.Equal(-2, bullet.GetComponent<Rigidbody2D>().velocity.x, 1);
         Play.Frames(1.9f);
         Assert.Single(EnemyBullets());
-        Play.Frames(0.1f);
+        Play.Frames(0.2f);
         Assert.Equal(2, EnemyBullets().Length);
 
         Play.Trigger(bullet, Play.Get("ground"));

@@ -50,7 +50,7 @@ namespace UnityEngine
         {
             inFrame = true;
             frame++;
-            Time.time += Time.deltaTime;
+            Time.time = frame * Time.deltaTime;
             try
             {
                 List<MonoBehaviour> live = Behaviours().ToList();
@@ -61,7 +61,7 @@ namespace UnityEngine
                 {
                     if (!coroutines.Contains(co)) continue;
                     if (!Runs(co.owner)) { coroutines.Remove(co); continue; }
-                    if (Time.time + 1e-4f < co.resumeAt || frame < co.resumeFrame) continue;
+                    if (frame < co.resumeFrame) continue;
                     if (!Step(co)) coroutines.Remove(co);
                 }
                 foreach (GameObject o in objects.ToList())
@@ -91,8 +91,7 @@ namespace UnityEngine
             try { more = co.routine.MoveNext(); }
             catch (Exception e) { Report(e); return false; }
             if (!more) return false;
-            co.resumeAt = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
-            co.resumeFrame = frame + 1;
+            co.resumeFrame = frame + (co.routine.Current is WaitForSeconds w ? Math.Max(1, (int)Math.Ceiling(w.seconds / Time.deltaTime - 1e-3)) : 1);
             return true;
         }
 

@@ -135,7 +135,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal float resumeAt;
         internal int resumeFrame;
     }
 
