@@ -320,6 +320,7 @@ public static class Scenes
         WoodPos woodPos = Add<WoodPos>(Obj("wood_pos", rider, null, -0.5f, 0.5f));
         woodPos._woodPref = Engine.Prefab("wood");
         woodPos._woodPref.tag = "wood";
+        Add<Rigidbody2D>(woodPos._woodPref).gravityScale = 0;
         Add<tk2dSprite>(Obj("woodsprite", woodPos._woodPref));
         Box(Obj("woodcollider", woodPos._woodPref), false);
 

@@ -74,3 +74,24 @@ static class Pad
 
     public static tk2dSpriteAnimator Clip(string part) => Play.Part(part).GetComponent<tk2dSpriteAnimator>();
 }
+
+static class View
+{
+    public static Camera Cam => CameraManager._instance._mainCam;
+
+    public static void At(float x) => Cam.transform.position = new Vector3(x, Cam.transform.position.y, -10);
+
+    /// <summary>An object the scripts made from a prefab, by name.</summary>
+    public static GameObject Made(string name) =>
+        System.Array.Find(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == name + "(Clone)");
+
+    /// <summary>Hits an enemy or boss with a hero bullet, as the engine reports the contact.</summary>
+    public static void Hit(GameObject enemy)
+    {
+        OwnPrefabs._countHeroBullet = 3;
+        GameObject bullet = Object.Instantiate(CharacterManager._instance._heroBullet).transform.GetChild(0).gameObject;
+        bullet.GetComponent<HeroBullet>().fire();
+        foreach (Transform t in enemy.transform)
+            if (t.name == "trigger") Play.Trigger(t.GetChild(0).gameObject, bullet);
+    }
+}

@@ -26,11 +26,18 @@ namespace UnityEngine
         public Vector2 size = new Vector2(1, 1);
     }
 
+    /// <summary>A contact; its gameObject is that of the body the collider belongs to, if any.</summary>
     public class Collision2D
     {
         public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Collision2D(Collider2D collider) { this.collider = collider; }
+        public GameObject gameObject { get; }
+        public Collision2D(Collider2D collider)
+        {
+            this.collider = collider;
+            Transform t = collider.transform;
+            while (t.parent != null && t.GetComponent<Rigidbody2D>() == null) t = t.parent;
+            gameObject = t.GetComponent<Rigidbody2D>() != null ? t.gameObject : collider.gameObject;
+        }
     }
 
     public static class Physics2D
