@@ -46,9 +46,13 @@ public class Boss : Enemy
         }
     }
 
+    /// <summary>
+    /// The hero, held back on the way to the boss, may move and shoot again.
+    /// </summary>
     public void _startFight()
     {
         _isAollowed = true;
+        CharacterManager._instance._setAollwed(true);
         _chaAnimator.Play("idle");
     }
 

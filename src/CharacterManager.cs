@@ -326,6 +326,7 @@ public class CharacterManager : MonoBehaviour {
 			yield return new WaitForSeconds (0.01f);
 
 		}
+		_rigidCha.velocity = new Vector2 (CameraManager._instance._rigidCam.velocity.x, 0);
 	}
 
 	public void passToRight() {

@@ -64,10 +64,10 @@ namespace UnityEngine
                     if (frame < co.resumeFrame) continue;
                     if (!Step(co)) coroutines.Remove(co);
                 }
-                foreach (GameObject o in objects.ToList())
-                    if (o.inScene && o.activeInHierarchy)
-                        foreach (Rigidbody2D body in o.GetComponents<Rigidbody2D>())
-                            o.transform.position += (Vector3)(body.velocity * Time.deltaTime);
+                // Each body moves by its own velocity, not carried by a parent body.
+                var moves = objects.Where(o => o.inScene && o.activeInHierarchy && o.GetComponent<Rigidbody2D>() != null)
+                    .Select(o => (o, to: o.transform.position + (Vector3)(o.GetComponent<Rigidbody2D>().velocity * Time.deltaTime))).ToList();
+                foreach (var (o, to) in moves) o.transform.position = to;
             }
             finally { inFrame = false; }
             foreach (Object o in doomed.ToList()) Object.DestroyNow(o);
