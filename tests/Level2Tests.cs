@@ -116,6 +116,8 @@ public class Level2Tests
         RideIn();
         Play.Frames(2.1f);
         Assert.Single(Riders());
+        Play.Frames(0.5f);
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("enemy_bullet"));
         Assert.Equal(riders, ShootAllRiders());
         Assert.Equal(100 * riders, OwnPrefabs._curScore);
         Assert.Equal(1, Story.getStoryStep());
@@ -162,6 +164,8 @@ public class Level2Tests
         Play.Trigger(train, CameraManager._instance._right, "OnTriggerExit2D");
         Assert.Equal(3, Story.getStoryStep());
         Assert.Equal(0, train.GetComponent<Rigidbody2D>().velocity.x);
+        Play.Trigger(train, CameraManager._instance._right, "OnTriggerExit2D");
+        Assert.Equal(3, Story.getStoryStep());
         Play.Frames(3);
         Assert.Equal(4, Story.getStoryStep());
         Assert.False(CameraManager._instance._canMove);
