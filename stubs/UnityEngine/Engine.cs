@@ -183,7 +183,6 @@ namespace UnityEngine
                 for (int i = 0; i < a.Length; i++) copy.SetValue(Remap(a.GetValue(i), map), i);
                 return copy;
             }
-            if (value is ICollection && !(value is Array)) return Activator.CreateInstance(value.GetType(), value);
             return value;
         }
     }
