@@ -35,7 +35,7 @@ public class Level3SenarioManager : MonoBehaviour {
 			){
 
 			// char stand shelf
-			if(CharacterManager._instance._chaIsOn == "shelf"){
+			if(CharacterManager._instance._chaIsOn == "shelf" && !CharacterManager._instance._isJumpDownFromShelf){
 				CharacterManager._instance._jumpDownFromShelf ();
 			}
 

@@ -54,6 +54,10 @@ public class Level3Tests
         View.At(22);
         Play.Frames(0.04f);
         Assert.True(Play.Cha._isJumpDownFromShelf);
+        Play.Frames(0.06f);
+        Play.Trigger(Play.Part("shelf_check"), shelf, "OnTriggerExit2D");
+        Play.Frames(0.06f);
+        Assert.Equal(7, Play.Cha._character.GetComponent<Rigidbody2D>().velocity.y);
         Assert.True(CameraManager._instance._canMove);
         Play.Land();
         Play.Frames(0.04f);
