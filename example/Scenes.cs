@@ -16,6 +16,7 @@ public static class Scenes
     {
         Engine.Register("Intro", () => Add<VideoIntroPlay>(Obj("intro")));
         Engine.Register("MainMenu", MainMenu);
+        Engine.Register("BeforeLevel", () => Add<BeforeLevel>(Obj("beforelevel")));
         Engine.Register("NextScene", () => { Add<Animator>(Obj("next")).Play("appear"); Add<NextScene>(named["next"]); });
         for (int level = 1; level <= 3; level++)
         {

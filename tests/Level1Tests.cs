@@ -113,6 +113,6 @@ public class Level1Tests
         Assert.Equal(10100, OwnPrefabs._totalScore);
         Play.Frames(5);
         Assert.Equal(2, OwnPrefabs._curLevel);
-        Assert.Equal("BeforeLevel", SceneManager.GetActiveScene().name);
+        Assert.Equal("Level2", SceneManager.GetActiveScene().name);
     }
 }

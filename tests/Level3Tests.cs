@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -40,7 +39,7 @@ public class Level3Tests
         Play.Frames(2);
         Assert.Equal(30100, OwnPrefabs._totalScore);
         Play.Frames(5);
-        Assert.Equal("BeforeLevel", SceneManager.GetActiveScene().name);
+        Assert.Equal(4, OwnPrefabs._curLevel);
     }
 
     [Fact]

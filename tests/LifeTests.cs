@@ -126,6 +126,7 @@ public class LifeTests
         OwnPrefabs._continueCounts = 0;
         OwnPrefabs._continueTimesOnOption = 3;
         OwnPrefabs._totalScore = 700;
+        OwnPrefabs._curScore = 300;
         GameManager._instance._gameOver();
         Assert.Equal("num0", Play.Get("resttimes").GetComponent<Image>().sprite.name);
         Assert.False(Play.Get("continuebutton").activeSelf);
@@ -136,9 +137,10 @@ public class LifeTests
         ui._replayGame();
         Assert.Equal(1, OwnPrefabs._curLevel);
         Assert.Equal(0, OwnPrefabs._totalScore);
+        Assert.Equal(0, OwnPrefabs._curScore);
         Assert.Equal(3, OwnPrefabs._continueCounts);
-        Play.Frames(0.02f);
-        Assert.Equal("BeforeLevel", SceneManager.GetActiveScene().name);
+        Play.Frames(0.04f);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
 
         Play.Scene("Level1");
         Play.Get("uimanager").GetComponent<GamePlayUIManager>()._exitBtn();

@@ -87,7 +87,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void PickingAHeroAndStartingSetsTheRunAndLoadsBeforeLevel()
+    public void PickingAHeroAndStartingSetsTheRunAndGoesThroughBeforeLevelIntoLevel1()
     {
         UIController ui = Menu();
         ui._gotoPlayerSelect();
@@ -112,7 +112,9 @@ public class MenuTests
         Play.Frames(1.9f);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Play.Frames(0.2f);
-        Assert.Equal("BeforeLevel", SceneManager.GetActiveScene().name);
+        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, OwnPrefabs._curLevel);
+        Assert.Equal("hero2(Clone)", Play.Cha._character.name);
     }
 
     [Fact]
