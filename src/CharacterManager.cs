@@ -88,6 +88,7 @@ public class CharacterManager : MonoBehaviour {
 	private float _gravity;
 
 	private int _safeCounter = 0;
+	private Coroutine _breakSafe;
 
 	private bool _isForwardCha = false;
 
@@ -409,7 +410,11 @@ public class CharacterManager : MonoBehaviour {
 		_isSafe = true;
 		_trigger.SetActive (true);
 
-		StartCoroutine (_setBreakSafe ());
+		// A guard restarted before the last one ended gets its full time.
+		if (_breakSafe != null) {
+			StopCoroutine (_breakSafe);
+		}
+		_breakSafe = StartCoroutine (_setBreakSafe ());
 	}
 
 	/// <summary>

@@ -32,9 +32,8 @@ public class EnemyBullet : MonoBehaviour
         _generateSpark();
         _rigid = GetComponent<Rigidbody2D>();
         Vector2 _moveDir = transform.right;
-        // Adds the camera's horizontal velocity so the shot keeps pace with a scrolling view;
-        // vertical speed is the raw direction y, not scaled by _speed.
-        _rigid.velocity = new Vector2(_moveDir.x * _speed + CameraManager._instance._rigidCam.velocity.x, _moveDir.y);
+        // Adds the camera's horizontal velocity so the shot keeps pace with a scrolling view.
+        _rigid.velocity = new Vector2(_moveDir.x * _speed + CameraManager._instance._rigidCam.velocity.x, _moveDir.y * _speed);
     }
 
     public void _fireFromBoss(Vector2 _dir)

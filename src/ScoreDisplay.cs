@@ -49,7 +49,7 @@ public class ScoreDisplay : MonoBehaviour
     public void _setScore(int _val)
     {
         _score = _val;
-        if (_score == 0) _showScore(0);
+        if (_score == 0) { _tempScore = 0; _showScore(0); }
     }
 
     void _showScore(int _val)

@@ -14,8 +14,8 @@ public class SelectPlayerBtn : MonoBehaviour
     {
         get
         {
-            // Selection state is read back from the alpha of this button's own image.
-            if (GetComponent<Image>().color.a == 0)
+            // Selection state is read back from the alpha of the name label, which the setter sets.
+            if (_name.GetComponent<Image>().color.a == 0)
             {
                 return false;
             }

@@ -53,8 +53,8 @@ public class SelectPlayerControl : MonoBehaviour
     public void _startBtn()
     {
         _btnAudioSource.PlayOneShot(_aClipBtn);
-        // Starting without a selection only plays the click.
-        if (_selectedNum != -1)
+        // Starting without a selection, or again while the start waits, only plays the click.
+        if (_selectedNum != -1 && !_isStarted)
         {
             _isStarted = true;
             _btnAudioSource.PlayOneShot(_aClipStart);

@@ -36,6 +36,7 @@ public class Train : MonoBehaviour
 
     public void stopTrain()
     {
+        StopAllCoroutines();
         SetVelocity(0);
         SetVelEnemies(0);
 

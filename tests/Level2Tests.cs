@@ -127,7 +127,12 @@ public class Level2Tests
         Play.Trigger(cart, CameraManager._instance._right, "OnTriggerExit2D");
         Play.Frames(0.04f);
         Assert.Equal(2, Story.getStoryStep());
-        Assert.NotNull(View.Made("train"));
+        Train train = View.Made("train").GetComponent<Train>();
+        train.startGo();
+        Play.Frames(0.5f);
+        train.stopTrain();
+        Play.Frames(0.5f);
+        Assert.Equal(0, train.GetComponent<Rigidbody2D>().velocity.x);
     }
 
     [Fact]

@@ -161,6 +161,10 @@ public class LifeTests
         Play.Frames(0.6f);
         Assert.Equal(new[] { "digit10", "digit2", "digit0", "digit0" }, Digits(current, 4));
         Assert.Equal(new[] { "digit1", "digit2", "digit2", "digit0", "digit0" }, Digits(Play.Get("totalscore").GetComponent<ScoreDisplay>(), 5));
+        current._setScore(0);
+        current._setScore(100);
+        Play.Frames(0.02f);
+        Assert.Equal(new[] { "digit10", "digit1", "digit0", "digit0" }, Digits(current, 4));
 
         Scenes.Start("Level2");
         Play.Frames(0.04f);

@@ -153,6 +153,9 @@ namespace UnityEngine
             if (Engine.Step(co)) Engine.coroutines.Add(co);
             return co;
         }
+
+        public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(co => co.owner == this);
     }
 
     public class Transform : Component, IEnumerable
