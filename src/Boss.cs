@@ -52,7 +52,7 @@ public class Boss : Enemy
     public void _startFight()
     {
         _isAollowed = true;
-        CharacterManager._instance._setAollwed(true);
+        CharacterManager._instance._setAllowed(true);
         _chaAnimator.Play("idle");
     }
 

@@ -43,7 +43,7 @@ public class CharacterManager : MonoBehaviour {
 	/// Gates jumping and shooting; cleared during scripted moves (horse entry, walking to a boss,
 	/// passing right) so input cannot interfere.
 	/// </summary>
-	private bool _isAollowed = true;
+	private bool _isAllowed = true;
 	#endregion
 
 	#region used to progress (check if the character are on sometime, we use currently used object, etc )
@@ -229,7 +229,7 @@ public class CharacterManager : MonoBehaviour {
 			_changeObject("horse_cha");
 
 			_animationPlay(_chaAnimator, "stand_back");
-			_isAollowed = false;
+			_isAllowed = false;
 			StartCoroutine(_bornAsHorse());
 		} else {
 			_changeObject("cha");
@@ -286,14 +286,14 @@ public class CharacterManager : MonoBehaviour {
 		_heroDir.x = 0;
 		_rigidCha.velocity = new Vector2 (_horseSpeed, 0);
 
-		_isAollowed = true;
+		_isAllowed = true;
 		CameraManager._instance._setEnableLeftRight (true);
 	}
 
 	public void moveToCenterCamPos() {
 		_heroDir = new Vector2 (0, 0);
 		_checkHeroDir ();
-		_isAollowed = false;
+		_isAllowed = false;
 		StartCoroutine (_moveToCenterCamPos ());
 	}
 
@@ -331,7 +331,7 @@ public class CharacterManager : MonoBehaviour {
 	}
 
 	public void passToRight() {
-		_isAollowed = false;
+		_isAllowed = false;
 		CameraManager._instance._setEnableLeftRight (false);
 	}
 
@@ -362,7 +362,7 @@ public class CharacterManager : MonoBehaviour {
 														this._character.transform.localScale.y, 
 														this._character.transform.localScale.z);
 
-		this._isAollowed = false;
+		this._isAllowed = false;
 		CameraManager._instance._setEnableLeftRight (true);
 		CameraManager._instance._canMove = true;
 		Level2ScenarioManager._instance.setStoryStep (5);
@@ -1019,7 +1019,7 @@ public class CharacterManager : MonoBehaviour {
 		_animationPlay (_bodyAnimator, "body_walk");
 		_animationPlay (_legAnimator, "leg_walk");
 
-		_isAollowed = false;
+		_isAllowed = false;
 	}
 
 	public void _stopOnBoss() {
@@ -1034,13 +1034,13 @@ public class CharacterManager : MonoBehaviour {
 	}
 	#endregion
 
-	#region _isAollwed
-	public void _setAollwed(bool _val) {
-		_isAollowed = _val;
+	#region _isAllowed
+	public void _setAllowed(bool _val) {
+		_isAllowed = _val;
 	}
 
-	public bool _getAollwed() {
-		return _isAollowed;
+	public bool _getAllowed() {
+		return _isAllowed;
 	}
 
 	/// <summary>
@@ -1048,7 +1048,7 @@ public class CharacterManager : MonoBehaviour {
 	/// and the background and cart start scrolling.
 	/// </summary>
 	public void _funcForStartLevel2() {
-		_setAollwed (false);
+		_setAllowed (false);
 
 		_changeObject ("horse_cha");
 		_animationPlay (_chaAnimator, "horse_idle");
@@ -1069,7 +1069,7 @@ public class CharacterManager : MonoBehaviour {
 		_rigidCha.velocity = new Vector2 (_horseSpeed, 0);
 		_gameManager._level2scenarioManager._flowBG ();
 		_gameManager._level2scenarioManager._startCart ();
-		_setAollwed (true);
+		_setAllowed (true);
 	}
 
 	public void _ainf_horseIdle() {
@@ -1165,7 +1165,7 @@ public class CharacterManager : MonoBehaviour {
 	/// expected to be returned elsewhere when a bullet ends.
 	/// </summary>
 	public void _shoot() {
-		if( (_isDead || _isJumpDownFromShelf || _isJumpToShelf || _isInDoor || !_isAollowed || _isWin)) {
+		if( (_isDead || _isJumpDownFromShelf || _isJumpToShelf || _isInDoor || !_isAllowed || _isWin)) {
 			return;
 		}
 
@@ -1276,7 +1276,7 @@ public class CharacterManager : MonoBehaviour {
 
 	#region jump
 	public void _jump() {
-		if (_isInDoor || _isDead || _isJumpDownFromShelf || !_isAollowed || _isWin) {
+		if (_isInDoor || _isDead || _isJumpDownFromShelf || !_isAllowed || _isWin) {
 			return;
 		}
 
@@ -1393,7 +1393,7 @@ public class CharacterManager : MonoBehaviour {
 	/// Once won, landing freezes the win stance. Death steps advance on landing.
 	/// </summary>
 	public void _landOnGround() {
-		if (_chaIsOn != "ground" && _isAollowed && !_isWin) {
+		if (_chaIsOn != "ground" && _isAllowed && !_isWin) {
 			if (_isJumpDownFromShelf) {
 				_isJumpDownFromShelf = false;
 			}
@@ -1403,7 +1403,7 @@ public class CharacterManager : MonoBehaviour {
 			if (!_isDead) {
 				_checkHeroDir ();
 			}
-		} else if (_chaIsOn != "ground" && !_isAollowed && !_isWin) {
+		} else if (_chaIsOn != "ground" && !_isAllowed && !_isWin) {
 			_chaIsOn = "ground";
 			_animationPlay (_legAnimator, "leg_idle");
 
@@ -1440,7 +1440,7 @@ public class CharacterManager : MonoBehaviour {
 	/// and moves to step 3 if bouncing.
 	/// </summary>
 	public void _landOnBridge() {
-		if (_chaIsOn != "bridge" && _isAollowed && !_isWin && !_isDead) {
+		if (_chaIsOn != "bridge" && _isAllowed && !_isWin && !_isDead) {
 			_chaIsOn = "bridge";
 			_rigidCha.gravityScale = 0;
 			_rigidCha.velocity = new Vector2 (0, 0);

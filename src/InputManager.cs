@@ -26,7 +26,7 @@ public class InputManager : MonoBehaviour {
 			&& !_chaManager._isJumpToShelf
 			&& !_chaManager._isJumpDownFromShelf
 			&& !_chaManager._isInDoor
-			&& _chaManager._getAollwed()
+			&& _chaManager._getAllowed()
 			&& !_chaManager._isWin
 		   ){
 			_checkInput ();

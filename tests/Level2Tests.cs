@@ -101,7 +101,7 @@ public class Level2Tests
         RideIn();
         Play.Cha._character.transform.position = new Vector3(CameraManager._instance._getMidPos().x + 4, -3, 0);
         Play.Cha.moveToCenterCamPos();
-        Assert.False(Play.Cha._getAollwed());
+        Assert.False(Play.Cha._getAllowed());
         Play.Frames(1);
         Assert.InRange(Play.Cha._character.transform.position.x - CameraManager._instance._getMidPos().x, -0.2f, 0.2f);
     }
@@ -198,7 +198,7 @@ public class Level2Tests
         View.Hit(boss.gameObject);
         Play.Frames(3.1f);
         Assert.True(boss._isAollowed);
-        Assert.True(Play.Cha._getAollwed());
+        Assert.True(Play.Cha._getAllowed());
         for (int i = 0; i < 10; i++) View.Hit(boss.gameObject);
         Assert.True(boss._isDead);
         Play.Frames(2.1f);

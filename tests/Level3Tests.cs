@@ -16,7 +16,7 @@ public class Level3Tests
         Play.Frames(0.04f);
         Assert.Equal(10, CameraManager._instance._rigidCam.velocity.x);
         Assert.Equal(10, Play.Cha._character.GetComponent<Rigidbody2D>().velocity.x);
-        Assert.False(Play.Cha._getAollwed());
+        Assert.False(Play.Cha._getAllowed());
         Play.Frames(1);
         AudioManager._instance._masterMixer.GetFloat("musicVol", out float vol);
         Assert.True(vol < -10);
@@ -30,7 +30,7 @@ public class Level3Tests
         for (int i = 0; i < 60 && !boss._isAollowed; i++) Play.Frames(0.1f);
         Assert.InRange(boss.transform.position.x, CameraManager._instance._getMidPos().x, CameraManager._instance._getRightPos() - 4);
         Assert.Equal(0, boss._rigid.velocity.x);
-        Assert.True(Play.Cha._getAollwed());
+        Assert.True(Play.Cha._getAllowed());
         Play.Frames(0.1f);
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("enemy_bullet"));
         for (int i = 0; i < 10; i++) View.Hit(boss.gameObject);
