@@ -70,13 +70,13 @@ public class Enemy1 : Enemy
             _gravity = 3f;
         }
         // Difficulty 0 to 2 picks delay and speed; any other value keeps the inspector values.
-        if (OwnPrefabs._diffculties == 0){
+        if (OwnPrefabs._difficulty == 0){
             _shootDelay = 2f;
             _bulletSpeed = 2f;
-        }else if (OwnPrefabs._diffculties == 1){
+        }else if (OwnPrefabs._difficulty == 1){
             _shootDelay = 2f;
             _bulletSpeed = 3f;
-        }else if (OwnPrefabs._diffculties == 2){
+        }else if (OwnPrefabs._difficulty == 2){
             _shootDelay = 1.5f;
             _bulletSpeed = 4f;
         }
@@ -189,13 +189,13 @@ public class Enemy1 : Enemy
             __bullet.transform.localScale = new Vector3(3f, 3f, 3f);
             _bulletSpeed = 8f;
             _shootDelay = 3f;
-            if (OwnPrefabs._diffculties == 0){
+            if (OwnPrefabs._difficulty == 0){
                 _shootDelay = 3f;
                 _bulletSpeed = 8;
-            }else if (OwnPrefabs._diffculties == 1){
+            }else if (OwnPrefabs._difficulty == 1){
                 _shootDelay = 2.5f;
                 _bulletSpeed = 10;
-            }else if (OwnPrefabs._diffculties == 2){
+            }else if (OwnPrefabs._difficulty == 2){
                 _shootDelay = 1.5f;
                 _bulletSpeed = 12f;
             }

@@ -20,11 +20,11 @@ public class EnemyCart : MonoBehaviour
     public void _init(){
         _woodCount = 3;
         // Three, four or five throws for difficulty 0, 1 or 2.
-        if (OwnPrefabs._diffculties == 0){
+        if (OwnPrefabs._difficulty == 0){
             _woodCount = 3;
-        }else if (OwnPrefabs._diffculties == 1){
+        }else if (OwnPrefabs._difficulty == 1){
             _woodCount = 4;
-        }else if(OwnPrefabs._diffculties == 2){
+        }else if(OwnPrefabs._difficulty == 2){
             _woodCount = 5;
         }
         _appear = true;

@@ -44,13 +44,13 @@ public class EnemyInTrain : Enemy
 
         // Difficulty 0, 1, 2 shortens the delay and speeds up bullets; any other value keeps the
         // field defaults of 3 s and 8.
-        if( OwnPrefabs._diffculties == 0 ){
+        if( OwnPrefabs._difficulty == 0 ){
             _shootDelay = 3f;
             _bulletSpeed = 8f;
-        }else if( OwnPrefabs._diffculties == 1 ){
+        }else if( OwnPrefabs._difficulty == 1 ){
             _shootDelay = 2.5f;
             _bulletSpeed = 10f;
-        }else if( OwnPrefabs._diffculties == 2 ){
+        }else if( OwnPrefabs._difficulty == 2 ){
             _shootDelay = 2.0f;
             _bulletSpeed = 12f;
         }

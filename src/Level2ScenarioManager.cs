@@ -40,11 +40,11 @@ public class Level2ScenarioManager : MonoBehaviour {
 
 		// Difficulty 0, 1 or 2 gives 5, 6 or 8 mounted enemies; any other value leaves the count
 		// at 0.
-		if(OwnPrefabs._diffculties == 0){
+		if(OwnPrefabs._difficulty == 0){
 			horseEnemyCount = 5;
-		}else if(OwnPrefabs._diffculties == 1){
+		}else if(OwnPrefabs._difficulty == 1){
 			horseEnemyCount = 6;
-		}else if(OwnPrefabs._diffculties == 2){
+		}else if(OwnPrefabs._difficulty == 2){
 			horseEnemyCount = 8;
 		}
 

@@ -6,7 +6,7 @@ public static class OwnPrefabs {
 
 	public static string _isFirst;
 
-	public static int _diffculties;
+	public static int _difficulty;
 	public static int _continueTimesOnOption;
 	public static int _music;
 	public static int _soundeffect;

@@ -45,7 +45,7 @@ public class UIController : MonoBehaviour
         if (OwnPrefabs._isFirst != "no")
         {
             OwnPrefabs._curLevel = 1;
-            OwnPrefabs._diffculties = 2;
+            OwnPrefabs._difficulty = 2;
             OwnPrefabs._continueTimesOnOption = 5;
             OwnPrefabs._music = 0;
             OwnPrefabs._soundeffect = 0;
@@ -110,7 +110,7 @@ public class UIController : MonoBehaviour
 
     void _updateOptionScreenSprite()
     {
-        _level.sprite = _levels[OwnPrefabs._diffculties];
+        _level.sprite = _levels[OwnPrefabs._difficulty];
         // _continueTimesOnOption must be between 1 and 5 to index the sprite array.
         _continue.sprite = _nums[OwnPrefabs._continueTimesOnOption - 1];
         // 0 means on and 1 means off for music and sound effects.
@@ -142,8 +142,8 @@ public class UIController : MonoBehaviour
     public void _onLevel()
     {
         _btnSound.PlayOneShot(_btnSound.clip);
-        OwnPrefabs._diffculties++;
-        OwnPrefabs._diffculties %= 3;
+        OwnPrefabs._difficulty++;
+        OwnPrefabs._difficulty %= 3;
         _updateOptionScreenSprite();
     }
 

@@ -45,11 +45,11 @@ public class MenuTests
     public void FirstVisitSetsTheDefaultOptionsOnce()
     {
         UIController ui = Menu();
-        Assert.Equal(2, OwnPrefabs._diffculties);
+        Assert.Equal(2, OwnPrefabs._difficulty);
         Assert.Equal(5, OwnPrefabs._continueTimesOnOption);
-        OwnPrefabs._diffculties = 1;
+        OwnPrefabs._difficulty = 1;
         ui._init();
-        Assert.Equal(1, OwnPrefabs._diffculties);
+        Assert.Equal(1, OwnPrefabs._difficulty);
     }
 
     [Fact]
@@ -60,11 +60,11 @@ public class MenuTests
         Assert.Same(ui._allOn, AudioMixerSnapshot.current);
 
         ui._onLevel();
-        Assert.Equal(0, OwnPrefabs._diffculties);
+        Assert.Equal(0, OwnPrefabs._difficulty);
         Assert.Same(ui._levels[0], ui._level.sprite);
         ui._onLevel();
         ui._onLevel();
-        Assert.Equal(2, OwnPrefabs._diffculties);
+        Assert.Equal(2, OwnPrefabs._difficulty);
 
         ui._onContinue();
         Assert.Equal(1, OwnPrefabs._continueTimesOnOption);

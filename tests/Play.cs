@@ -10,7 +10,7 @@ static class Play
     public static void Scene(string scene, int difficulty = 0)
     {
         OwnPrefabs._isFirst = null;
-        OwnPrefabs._diffculties = difficulty;
+        OwnPrefabs._difficulty = difficulty;
         OwnPrefabs._continueTimesOnOption = OwnPrefabs._continueCounts = 1;
         OwnPrefabs._music = OwnPrefabs._soundeffect = OwnPrefabs._heroNum = 0;
         OwnPrefabs._curScore = OwnPrefabs._totalScore = 0;
