@@ -72,17 +72,17 @@ public class AudioManager : MonoBehaviour
         _UIASource.PlayOneShot(_winClip);
     }
 
-    public void _volumDown()
+    public void _volumeDown()
     {
-        StartCoroutine(volumDownTH());
+        StartCoroutine(volumeDownTH());
     }
 
-    public void _volumUp()
+    public void _volumeUp()
     {
-        StartCoroutine(volumUpTH());
+        StartCoroutine(volumeUpTH());
     }
 
-    IEnumerator volumDownTH()
+    IEnumerator volumeDownTH()
     {
         if (OwnPrefabs._music == 0)
         {
@@ -98,7 +98,7 @@ public class AudioManager : MonoBehaviour
         yield return null;
     }
 
-    IEnumerator volumUpTH()
+    IEnumerator volumeUpTH()
     {
         if (OwnPrefabs._music == 0)
         {

@@ -354,7 +354,7 @@ public class CharacterManager : MonoBehaviour {
 		this._chaIsOn = "air";
 
 		yield return new WaitForSeconds (2f);
-		this._gameManager._audioManager._volumDown ();
+		this._gameManager._audioManager._volumeDown ();
 		_rigidCha.velocity = new Vector2 (_speed, 0);
 		this._animationPlay (this._bodyAnimator, "body_walk");
 		this._animationPlay (this._legAnimator, "leg_walk");
@@ -1014,7 +1014,7 @@ public class CharacterManager : MonoBehaviour {
 
 	#region moveForwardToBoss
 	public void _moveForwardToBoss(float _vel) {
-		AudioManager._instance._volumDown ();
+		AudioManager._instance._volumeDown ();
 		_rigidCha.velocity = new Vector2 (_vel, 0);
 		_animationPlay (_bodyAnimator, "body_walk");
 		_animationPlay (_legAnimator, "leg_walk");
@@ -1023,7 +1023,7 @@ public class CharacterManager : MonoBehaviour {
 	}
 
 	public void _stopOnBoss() {
-		_gameManager._audioManager._volumUp ();
+		_gameManager._audioManager._volumeUp ();
 		_gameManager._audioManager._playBeforeBoss();
 		_changeObject ("cha");
 		_rigidCha.velocity = new Vector2 (0, 0);

@@ -185,14 +185,14 @@ public class LifeTests
     {
         Play.Scene("Level1");
         AudioManager audio = AudioManager._instance;
-        audio._volumDown();
+        audio._volumeDown();
         Play.Frames(0.5f);
         audio._masterMixer.GetFloat("musicVol", out float vol);
         Assert.True(vol < -10 && vol > -20, vol.ToString());
         Play.Frames(7.5f);
         audio._masterMixer.GetFloat("musicVol", out vol);
         Assert.Equal(-80, vol);
-        audio._volumUp();
+        audio._volumeUp();
         Play.Frames(0.5f);
         audio._masterMixer.GetFloat("musicVol", out vol);
         Assert.True(vol > -80 && vol < -60, vol.ToString());
@@ -201,7 +201,7 @@ public class LifeTests
         Assert.Equal(-10, vol);
 
         OwnPrefabs._music = 1;
-        audio._volumDown();
+        audio._volumeDown();
         Play.Frames(1);
         audio._masterMixer.GetFloat("musicVol", out vol);
         Assert.Equal(-10, vol);
