@@ -107,7 +107,7 @@ public class CameraManager : MonoBehaviour {
 	/// <summary>
 	/// This sets the velocity once; Update overwrites it on the next frame while _canMove is true.
 	/// </summary>
-	public void _moveFoward(float _vel){
+	public void _moveForward(float _vel){
 		_rigidCam.velocity = new Vector2 (_vel, 0);
 	}
 
@@ -121,9 +121,9 @@ public class CameraManager : MonoBehaviour {
 	private void _getScreenSize(){
 		Vector3 _leftDown = _mainCam.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
 		Vector3 _rightTop = _mainCam.ViewportToWorldPoint(new Vector3(1, 1, 0));
-		Vector2 _gameSceenSizeV2 = new Vector2 (_rightTop.x - _leftDown.x, _rightTop.y - _leftDown.y);
-		_width = Mathf.Abs(_gameSceenSizeV2.x);
-		_height = Mathf.Abs(_gameSceenSizeV2.y);
+		Vector2 _gameScreenSizeV2 = new Vector2 (_rightTop.x - _leftDown.x, _rightTop.y - _leftDown.y);
+		_width = Mathf.Abs(_gameScreenSizeV2.x);
+		_height = Mathf.Abs(_gameScreenSizeV2.y);
 		_leftPos = _leftDown.x;
 		_rightPos = _rightTop.x;
 		_bottomPos = _leftDown.y;

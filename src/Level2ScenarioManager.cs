@@ -58,7 +58,7 @@ public class Level2ScenarioManager : MonoBehaviour {
 
 		CharacterManager._instance._isOnHorse = true;
 
-		CameraManager._instance._moveFoward (_value);
+		CameraManager._instance._moveForward (_value);
 		ParallaxManager._instance._init ();
 
 	}

@@ -47,7 +47,7 @@ public class Level3SenarioManager : MonoBehaviour {
 				// point reaches the boss end marker, then the boss enters.
 				if(CameraManager._instance._cameraEndPoint.x < _bossEndPoint.transform.position.x){
 
-					CameraManager._instance._moveFoward (_endCamSpeed);
+					CameraManager._instance._moveForward (_endCamSpeed);
 					CharacterManager._instance._moveForwardToBoss ((_endCamSpeed));
 
 				}else{
