@@ -11,7 +11,7 @@ public class EnemyCart : MonoBehaviour
     private bool _appear, _disappear;
     private Rigidbody2D _rigid;
     private GameObject _cart, _enemyInCart;
-    private float _throwDelay = 3f, _daprSpeed = 2f;
+    private float _throwDelay = 3f, _disappearSpeed = 2f;
     private float _appearSpeed = 5f;
 
     /// <summary>
@@ -33,14 +33,14 @@ public class EnemyCart : MonoBehaviour
 
         // 지형하고의 충돌을 예외한다.
         Collider2D _col;
-        foreach (Collider2D _colider in transform.GetComponents<Collider2D>())
+        foreach (Collider2D _collider in transform.GetComponents<Collider2D>())
         {
-            if (!_colider.isTrigger)
+            if (!_collider.isTrigger)
             {
                 // Solid colliders ignore the camera's right-side blocker, so the cart can drive in
                 // from off screen.
                 _col = CameraManager._instance._rightForCha.GetComponent<Collider2D>();
-                Physics2D.IgnoreCollision(_colider, _col, true);
+                Physics2D.IgnoreCollision(_collider, _col, true);
             }
         }
 
@@ -99,7 +99,7 @@ public class EnemyCart : MonoBehaviour
             if (_woodCount == 0){
                 _disappear = true;
                 Vector3 __speed = _rigid.velocity;
-                __speed.x = CameraManager._instance._rigidCam.velocity.x + _daprSpeed;
+                __speed.x = CameraManager._instance._rigidCam.velocity.x + _disappearSpeed;
                 _rigid.velocity = __speed;
             }
         }
