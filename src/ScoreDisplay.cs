@@ -68,9 +68,9 @@ public class ScoreDisplay : MonoBehaviour
             {
                 // Maps child index to a character, e.g. "42" with 8 children puts '4' at child 6
                 // and '2' at child 7.
-                int _tempInt = _str.Length - (transform.childCount - i);
-                int _tempInt2 = int.Parse(_str.Substring(_tempInt, 1));
-                this.transform.GetChild(i).GetComponent<Image>().sprite = _spriteFont[_tempInt2];
+                int _digitIndex = _str.Length - (transform.childCount - i);
+                int _digit = int.Parse(_str.Substring(_digitIndex, 1));
+                this.transform.GetChild(i).GetComponent<Image>().sprite = _spriteFont[_digit];
             }
             this.transform.GetChild(i).GetComponent<Image>().color = _temp;
         }
