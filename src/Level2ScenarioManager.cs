@@ -126,20 +126,20 @@ public class Level2ScenarioManager : MonoBehaviour {
 		GameObject _temp = (GameObject)Instantiate (_endBG);
 
 		for(int i=0; i<_temp.transform.childCount; i++){
-			GameObject _a = _temp.transform.GetChild (i).gameObject;
-			if(_a.name == "BG"){
+			GameObject _child = _temp.transform.GetChild (i).gameObject;
+			if(_child.name == "BG"){
 				// Scales the background so its width matches the camera width, keeping aspect
 				// ratio.
-				float _wHeight = CameraManager._instance._getWidth () / _a.GetComponent<SpriteRenderer>().bounds.size.x;
-				_a.transform.localScale = new Vector2(_wHeight, _wHeight);
+				float _scale = CameraManager._instance._getWidth () / _child.GetComponent<SpriteRenderer>().bounds.size.x;
+				_child.transform.localScale = new Vector2(_scale, _scale);
 
 				Vector3 _pos = _temp.transform.position;
 				// The end background is placed at scepos2, so _getScePos must have run before step
 				// 3 ends.
 				_pos.x = _scePos2.transform.position.x;
 				_temp.transform.position = _pos;
-			}else if(_a.name == "Boss"){
-				_boss2 = _a.GetComponent<Boss2> ();
+			}else if(_child.name == "Boss"){
+				_boss2 = _child.GetComponent<Boss2> ();
 			}
 
 		}
