@@ -1165,7 +1165,7 @@ public class CharacterManager : MonoBehaviour {
 	/// expected to be returned elsewhere when a bullet ends.
 	/// </summary>
 	public void _shoot() {
-		if( (_isDead || _isJumpDownFromShelf || _isJumpToShelf || _isInDoor || !_isAllowed || _isWin)) {
+		if (_isDead || _isJumpDownFromShelf || _isJumpToShelf || _isInDoor || !_isAllowed || _isWin) {
 			return;
 		}
 

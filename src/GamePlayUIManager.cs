@@ -93,7 +93,7 @@ public class GamePlayUIManager : MonoBehaviour {
 	}
 
 	public void _setRestCount(){
-		Debug.Log ((OwnPrefabs._continueCounts));
+		Debug.Log (OwnPrefabs._continueCounts);
 		// The continue count indexes the digit sprites directly, so _nums needs an entry for every
 		// value it can take.
 		_restTimes.sprite = _nums [OwnPrefabs._continueCounts];

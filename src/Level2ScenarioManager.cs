@@ -123,7 +123,7 @@ public class Level2ScenarioManager : MonoBehaviour {
 
 
 	void _createEndBG(){
-		GameObject _temp = (GameObject)Instantiate (_endBG);
+		GameObject _temp = Instantiate (_endBG);
 
 		for(int i=0; i<_temp.transform.childCount; i++){
 			GameObject _child = _temp.transform.GetChild (i).gameObject;
@@ -153,7 +153,7 @@ public class Level2ScenarioManager : MonoBehaviour {
 		if(_newTrain)
 			return;
 
-		_newTrain = (GameObject)Instantiate (_train);
+		_newTrain = Instantiate (_train);
 		Train _trainScript = _newTrain.GetComponent<Train> ();
 		_trainScript.init ();
 
@@ -205,7 +205,7 @@ public class Level2ScenarioManager : MonoBehaviour {
 		yield return new WaitForSeconds (2);
 
 		_storyStep = 1;
-		_newCart = (GameObject)Instantiate (_cart);
+		_newCart = Instantiate (_cart);
 		_newCart.GetComponent<EnemyCart> ()._init ();
 		_newCart.GetComponent<EnemyCart> ()._createEnemy1b += () =>
 		{
@@ -223,7 +223,7 @@ public class Level2ScenarioManager : MonoBehaviour {
 
 		// Random.Range with ints excludes the upper bound, so this picks index 0 or 1 of _enemy1b.
 		int _rand1 = Random.Range (0, 2);
-		GameObject _newEnemy = (GameObject)Instantiate (_enemy1b [_rand1]);
+		GameObject _newEnemy = Instantiate (_enemy1b [_rand1]);
 
 		int _rand2 = Random.Range (0, 2);
 		_newEnemy.GetComponent<Enemy1b>().SetIsLeft (_rand2);

@@ -48,7 +48,7 @@ public class Level3SenarioManager : MonoBehaviour {
 				if(CameraManager._instance._cameraEndPoint.x < _bossEndPoint.transform.position.x){
 
 					CameraManager._instance._moveForward (_endCamSpeed);
-					CharacterManager._instance._moveForwardToBoss ((_endCamSpeed));
+					CharacterManager._instance._moveForwardToBoss (_endCamSpeed);
 
 				}else{
 

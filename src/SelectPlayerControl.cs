@@ -45,7 +45,7 @@ public class SelectPlayerControl : MonoBehaviour
             // off.
             if (i != _num - 1)
             {
-                _btns[i]._isOn = false;;
+                _btns[i]._isOn = false;
             }
         }
     }
