@@ -25,7 +25,6 @@ public class LeftCollider : MonoBehaviour
         }
         else if (other.gameObject.tag == "Player")
         {
-            Hero _hero = other.gameObject.GetComponent<Hero>();
             if (CharacterManager._instance._chaIsOn == "cow")
             {
                 CharacterManager._instance._dieFromCow();

@@ -159,11 +159,8 @@ public class UIController : MonoBehaviour
     public void _onMusic()
     {
         _btnSound.PlayOneShot(_btnSound.clip);
-        int _ran;
-        if (OwnPrefabs._music == 0) _ran = 1;
-        else _ran = 0;
-        
-        OwnPrefabs._music = _ran;
+        if (OwnPrefabs._music == 0) OwnPrefabs._music = 1;
+        else OwnPrefabs._music = 0;
         _updateOptionScreenSprite();
     }
 
@@ -171,11 +168,8 @@ public class UIController : MonoBehaviour
     public void _onSoundEffect()
     {
         _btnSound.PlayOneShot(_btnSound.clip);
-        int _ran;
-        if (OwnPrefabs._soundeffect == 0) _ran = 1;
-        else _ran = 0;
-
-        OwnPrefabs._soundeffect = _ran;
+        if (OwnPrefabs._soundeffect == 0) OwnPrefabs._soundeffect = 1;
+        else OwnPrefabs._soundeffect = 0;
         _updateOptionScreenSprite();
     }
 }
